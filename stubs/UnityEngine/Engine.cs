@@ -35,6 +35,11 @@ namespace UnityEngine
         /// <summary>Clears every object, scene, pref, key and clock: a fresh start of the host.</summary>
         public static void Reset()
         {
+            // Destroyed, so that statics still holding them (exit.instanc) see null.
+            foreach (GameObject go in objects.ToArray())
+            {
+                Remove(go);
+            }
             objects.Clear();
             pendingDestroy.Clear();
             coroutines.Clear();
@@ -127,7 +132,7 @@ namespace UnityEngine
             Resume(false);
             foreach (Invocation i in invokes.ToArray())
             {
-                if (i.due <= Time.time)
+                if (i.due <= Time.time + 1e-4f)
                 {
                     invokes.Remove(i);
                     if (i.owner)
