@@ -47,6 +47,8 @@ public static class Scenes
     {
         var go = new GameObject(name);
         go.transform.parent = parent;
+        go.transform.localPosition = Vector3.zero;
+        go.transform.localEulerAngles = Vector3.zero;
         go.tag = tag;
         go.SetActive(active);
         return go;

@@ -67,7 +67,7 @@ public class GameManager : MonoBehaviour
     public void IntenseActive()
     {
         IntensePlayer.transform.position = player.transform.position;
-        IntensePlayer.transform.localEulerAngles = player.transform.localEulerAngles;
+        IntensePlayer.transform.rotation = player.transform.rotation;
     }
 
     /// <summary>

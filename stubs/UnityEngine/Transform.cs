@@ -22,7 +22,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get { return parentTransform == null ? Quaternion.Euler(euler) : parentTransform.rotation * Quaternion.Euler(euler); }
-            set { localEulerAngles = value.eulerAngles; }
+            set { localEulerAngles = (parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value).eulerAngles; }
         }
 
         public Vector3 position
@@ -36,15 +36,17 @@ namespace UnityEngine
             get { return rotation * Vector3.forward; }
         }
 
-        /// <summary>Setting it keeps the world position, as Unity's parent setter does.</summary>
+        /// <summary>Setting it keeps the world position and rotation, as Unity's parent setter does.</summary>
         public Transform parent
         {
             get { return parentTransform; }
             set
             {
                 Vector3 world = position;
+                Quaternion turn = rotation;
                 SetParentKeepLocal(value);
                 position = world;
+                rotation = turn;
             }
         }
 
