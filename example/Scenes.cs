@@ -249,7 +249,7 @@ public static class Scenes
         enemy.AddComponent<RagdollHelper>();
         var ai = enemy.AddComponent<EnemyAI>();
         ai.gameManager = gm;
-        ai.bloodParticle = Make("Blood", null, false);
+        ai.bloodParticle = Make("Blood");
         ai.getHitAudio = new[] { new AudioClip { name = "hurt" } };
         ai.instantiateObject = new GameObject[0];
         ai.instantiateAfter = new EnemyAI.EnableAfter[0];

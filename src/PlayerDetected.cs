@@ -43,6 +43,7 @@ public class PlayerDetected : MonoBehaviour {
 			// when the first collider hit is the player, so anything in between blocks sight.
 			if(Physics.Linecast(new Vector3(parentEnemyObject.transform.position.x, parentEnemyObject.transform.position.y + 1.5f, parentEnemyObject.transform.position.z), new Vector3(playerScript.gameObject.transform.position.x, playerScript.gameObject.transform.position.y + 0.6f, playerScript.gameObject.transform.position.z), out hit)){
 				if(hit.collider.CompareTag("Player")){
+					player = hit.collider.transform;
 					AlertEnemy();
 				}
 			}
@@ -71,8 +72,8 @@ public class PlayerDetected : MonoBehaviour {
 			return;
 		}
 
-		if(visionType == VisionType.FrontVision){
-			// FrontVision on a parent not tagged Enemy behaves like RunOnSight.
+		if(visionType == VisionType.FrontVision || visionType == VisionType.RearVision){
+			// Front or rear vision on a parent not tagged Enemy behaves like RunOnSight.
 			if(parentEnemyObject.tag == "Enemy"){
 				Debug.Log("agaya");
 				if(parentEnemyObject.GetComponent<RunCirclesNavMesh>() && parentEnemyObject.GetComponent<RunCirclesNavMesh>().enabled){
@@ -82,7 +83,6 @@ public class PlayerDetected : MonoBehaviour {
 					parentEnemyObject.GetComponent<RunCirclesNavMesh>().enabled = false;
 				}
 				parentEnemyObject.GetComponent<Animator>().SetBool("StartAnim", false);
-				// player is assigned only in the trigger callbacks.
 				parentEnemyObject.GetComponent<AICharacterControl>().target = player;
 				parentEnemyObject.GetComponent<EnemyAI>().playerDetected = true;
 				parentEnemyObject.GetComponent<EnemyAI>().AlertPartners();
@@ -144,6 +144,7 @@ public class PlayerDetected : MonoBehaviour {
 				if(visionType == VisionType.RearVision || visionType == VisionType.RunOnSight){
 					// A crouching player, or one named PoliceDisguise, is not detected.
 					if(!playerScript.vtdc.crouch  && col.gameObject.name != "PoliceDisguise"){
+						player = col.gameObject.transform;
 						AlertEnemy();
 					}
 				}
