@@ -68,20 +68,6 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void CameraFailsTheLevelAfterOneSecond()
-    {
-        LevelScene l = Level();
-        PlayerDetected cam = Vision(l).GetComponent<PlayerDetected>();
-        cam.visionType = PlayerDetected.VisionType.Camera;
-        Scenes.Touch(Vision(l), l.player);
-        Assert.True(cam.caughtText.activeSelf);
-        Engine.Run(0.9f);
-        Assert.False(l.ui.LevelFailedPanel.activeSelf);
-        Engine.Run(0.2f);
-        Assert.True(l.ui.LevelFailedPanel.activeSelf);
-    }
-
-    [Fact]
     public void RunOnSightSkipsCrouchElseRunsAndFails()
     {
         LevelScene l = Level();

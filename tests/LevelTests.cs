@@ -113,6 +113,7 @@ public class LevelTests : SceneTest
             eye.visionType = PlayerDetected.VisionType.Camera;
         });
         Scenes.Touch(l.player, eye.gameObject);
+        Assert.True(eye.caughtText.activeSelf);
         Engine.Run(0.9f);
         Assert.False(l.ui.LevelFailedPanel.activeSelf);
         Engine.Run(0.2f);

@@ -52,13 +52,6 @@ namespace UnityEngine
             ints[name] = value;
         }
 
-        public int GetInteger(string name)
-        {
-            int value;
-            ints.TryGetValue(name, out value);
-            return value;
-        }
-
         internal override Component Copy()
         {
             var copy = (Animator)base.Copy();
@@ -143,14 +136,8 @@ namespace UnityEngine
     {
     }
 
-    public class Renderer : Component
+    public class SpriteRenderer : Component
     {
-        public bool enabled = true;
-    }
-
-    public class SpriteRenderer : Renderer
-    {
-        public Sprite sprite;
     }
 }
 

@@ -9,7 +9,6 @@ namespace UnityEngine
         Force = 0,
         Impulse = 1,
         VelocityChange = 2,
-        Acceleration = 5,
     }
 
     public class Rigidbody : Component
@@ -30,7 +29,6 @@ namespace UnityEngine
             switch (mode)
             {
                 case ForceMode.Force: velocity = velocity + force * step / mass; break;
-                case ForceMode.Acceleration: velocity = velocity + force * step; break;
                 case ForceMode.Impulse: velocity = velocity + force / mass; break;
                 default: velocity = velocity + force; break;
             }
@@ -210,11 +208,6 @@ namespace UnityEngine
         public float stoppingDistance;
         bool hasDestination;
         Vector3 target;
-
-        public Vector3 destination
-        {
-            get { return target; }
-        }
 
         /// <summary>0 with no destination.</summary>
         public float remainingDistance
