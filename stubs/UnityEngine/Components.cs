@@ -41,7 +41,7 @@ namespace UnityEngine
             return bools.TryGetValue(name, out value) && value;
         }
 
-        /// <summary>A trigger stays set until read through GetBool's state; GetBool reports it.</summary>
+        /// <summary>A trigger is kept as a bool, so GetBool reports it.</summary>
         public void SetTrigger(string name)
         {
             bools[name] = true;

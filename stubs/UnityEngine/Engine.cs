@@ -254,13 +254,13 @@ namespace UnityEngine
                     return Invoke(m, target, new[] { arg });
                 }
             }
-            foreach (MethodInfo m in found)
+            if (found.Length == 0)
             {
-                // A message without its value reaches a method that takes one, and the reverse.
-                ParameterInfo[] ps = m.GetParameters();
-                return Invoke(m, target, ps.Length == 0 ? null : new object[] { ps[0].HasDefaultValue ? ps[0].DefaultValue : null });
+                return null;
             }
-            return null;
+            // A message without its value reaches a method that takes one, and the reverse.
+            ParameterInfo[] takes = found[0].GetParameters();
+            return Invoke(found[0], target, takes.Length == 0 ? null : new object[] { takes[0].HasDefaultValue ? takes[0].DefaultValue : null });
         }
 
         static object Invoke(MethodInfo m, object target, object[] args)
