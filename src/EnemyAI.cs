@@ -107,13 +107,13 @@ public class EnemyAI : MonoBehaviour
 
     private int bulletsPerBurst = 3;
     /// <summary>
-    /// The first burst allows 3 shots, one per physics step while aimed. Firing the last shot
-    /// starts this timer, so afterwards it is one shot every 5 s.
+    /// Each burst allows 3 shots, one per physics step while aimed. Firing the last shot
+    /// starts this timer, which restores the burst of 3 after 5 s.
     /// </summary>
     IEnumerator ResetBurstLimit()
     {
         yield return new WaitForSeconds(5f);
-        bulletsPerBurst = 1;
+        bulletsPerBurst = 3;
     }
 	void FixedUpdate () 
 	{
@@ -404,6 +404,49 @@ public class EnemyAI : MonoBehaviour
 					{
 						enableObject [i].SetActive (true);
 					} 
+				}
+				// Both arrow kinds advance together, as in CarScript.
+				if (updateArrow) 
+				{
+					if (updateAfter == EnableAfter.AllEnemiesKilled) 
+					{
+						if (gameManager.enemiesDefeated == gameManager.levelEnemies) 
+						{
+							if (gameManager.arrow) 
+							{
+								gameManager.arrow.IncrementTarget ();
+							}
+							if (gameManager.arrow2D) 
+							{
+								gameManager.arrow2D.IncrementTarget ();
+							}
+						}
+					} 
+					else if (updateAfter == EnableAfter.NumberOfEnemies) 
+					{
+						if (gameManager.enemiesDefeated == numberOfEnemies3) 
+						{
+							if (gameManager.arrow) 
+							{
+								gameManager.arrow.IncrementTarget ();
+							}
+							if (gameManager.arrow2D) 
+							{
+								gameManager.arrow2D.IncrementTarget ();
+							}
+						}
+					} 
+					else if (updateAfter == EnableAfter.ThisEnemyKilled) 
+					{
+						if (gameManager.arrow) 
+						{
+							gameManager.arrow.IncrementTarget ();
+						}
+						if (gameManager.arrow2D) 
+						{
+							gameManager.arrow2D.IncrementTarget ();
+						}
+					}
 				}
 			}
 

@@ -155,11 +155,6 @@ public class NPCScript : MonoBehaviour {
 
 	//Function to reduce NPC's health on hit
 	public void GetHit(int damage, bool showBlood = true, bool activateRagdoll = false){
-		if(levelFailIfKilled){
-			// Runs on any hit, whether or not the hit kills.
-			gameManager.StartCoroutine("LevelFailed", 1f);
-		}
-
 		// Partners are alerted once per NPC. Partners without an NPCScript are treated as enemies
 		// and must carry AICharacterControl and EnemyAI.
 		if(!partnersAlerted){
@@ -200,6 +195,9 @@ public class NPCScript : MonoBehaviour {
 		// isDead makes the death block run only once, even if health is already at or below zero
 		// on later calls.
 		if(hm.health <= 0 && !isDead){
+			if(levelFailIfKilled){
+				gameManager.StartCoroutine("LevelFailed", 1f);
+			}
 			if(incrementEnemiesKilled){
 				// Must run before the trigger loops so this kill is included in enemiesDefeated.
 				gameManager.EnemyKilled();
@@ -244,6 +242,35 @@ public class NPCScript : MonoBehaviour {
 					}
 				} else if(enableAfter[i] == EnableAfter.ThisEnemyKilled){
 					enableObject[i].SetActive(true);
+				}
+			}
+			//Arrows: both kinds advance together, as in CarScript.
+			if(updateArrow){
+				if(updateAfter == EnableAfter.AllEnemiesKilled){
+					if(gameManager.enemiesDefeated == gameManager.levelEnemies){
+						if(gameManager.arrow){
+							gameManager.arrow.IncrementTarget();
+						}
+						if(gameManager.arrow2D){
+							gameManager.arrow2D.IncrementTarget();
+						}
+					}
+				} else if(updateAfter == EnableAfter.NumberOfEnemies){
+					if(gameManager.enemiesDefeated == numberOfEnemies3){
+						if(gameManager.arrow){
+							gameManager.arrow.IncrementTarget();
+						}
+						if(gameManager.arrow2D){
+							gameManager.arrow2D.IncrementTarget();
+						}
+					}
+				} else if(updateAfter == EnableAfter.ThisEnemyKilled){
+					if(gameManager.arrow){
+						gameManager.arrow.IncrementTarget();
+					}
+					if(gameManager.arrow2D){
+						gameManager.arrow2D.IncrementTarget();
+					}
 				}
 			}
 			//Disable

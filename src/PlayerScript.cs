@@ -276,9 +276,9 @@ public class PlayerScript : MonoBehaviour
             // After the LookAt above, the player faces the target, so a target yaw within 90
             // degrees of the player's means the target is facing away and the back takedowns are
             // used. Example: player yaw 90 and target yaw 120 fall inside 0 to 180, so this is a
-            // back takedown. Otherwise a front or counter variant is picked. The raw 0 to 360
-            // local angles are compared as they are.
-            if (saz.currentTarget.transform.localEulerAngles.y <= transform.localEulerAngles.y + 90 && saz.currentTarget.transform.localEulerAngles.y >= transform.localEulerAngles.y - 90)
+            // back takedown. Otherwise a front or counter variant is picked. The difference is
+            // taken round the circle, so 350 and 10 are 20 degrees apart.
+            if (Mathf.Abs(Mathf.DeltaAngle(saz.currentTarget.transform.localEulerAngles.y, transform.localEulerAngles.y)) <= 90)
             {
                 // Range with int arguments excludes the upper bound, so this yields 0 or 1 with
                 // equal chance. When knockoutback is set, only the back variant is used.
@@ -858,12 +858,11 @@ public class PlayerScript : MonoBehaviour
             return;
         }
 
-        // The left stick is disabled before the state check. TauntEnd, which turns it back on, is
-        // scheduled only when the check passes.
-        vtdc.receiveLeftStickInput = false;
-
+        // The left stick is disabled inside the state check, beside TauntEnd, which turns it back on.
         if (animator.GetCurrentAnimatorStateInfo(0).IsName("Free Movement") || GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Free Crouch"))
         {
+            vtdc.receiveLeftStickInput = false;
+
             playingTaunt = true;
 
             // With an empty clip array the taunt animation still plays, just without sound.

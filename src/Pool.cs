@@ -13,8 +13,8 @@ public class Pool : MonoBehaviour {
 
 	}
 	/// <summary>
-	/// Returns the first inactive object, now activated, or null if all are in use. Destroyed slots
-	/// are refilled inactive but skipped this call.
+	/// Returns the first inactive object, now activated, or null if all are in use. A destroyed slot
+	/// is refilled and returned like a free object.
 	/// </summary>
 	public GameObject GetObject(){
 
@@ -26,8 +26,8 @@ public class Pool : MonoBehaviour {
 				}
 			}else{
 				ObjectPool[a]=Instantiate(ObjectToPool);
-				ObjectPool[a].SetActive(false);
-
+				ObjectPool[a].SetActive(true);
+				return ObjectPool[a];
 			}
 		}
 

@@ -23,11 +23,11 @@ public class TriggerActionNew : MonoBehaviour
     }
     void Update()
     {
-        // Nothing in this class clears islooking, so the player keeps facing Looking every frame
-        // once Active has run.
+        // Turns the player to face Looking once after Active has run; the locks keep that facing.
         if (islooking)
         {
            uicontroller.GM.player.transform.LookAt(Looking.transform.position);
+           islooking = false;
         }
     }
 

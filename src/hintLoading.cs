@@ -45,11 +45,11 @@ public class hintLoading : MonoBehaviour {
         {
             hint_text.GetComponent<Text>().text = hints[hintsIndex];
         }
-        else
+        else if (hints.Length > 0)
         {
-            // In linear mode one cycle shows no new hint, then the next increment wraps back to
-            // hint 0.
-            hintsIndex = -1;
+            // In linear mode the hint after the last is hint 0, shown in the same cycle.
+            hintsIndex = 0;
+            hint_text.GetComponent<Text>().text = hints[hintsIndex];
         }
 
        

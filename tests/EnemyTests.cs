@@ -142,7 +142,7 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void GunFiresThreeThenOneEveryFiveSeconds()
+    public void GunFiresBurstsOfThreeEveryFiveSeconds()
     {
         LevelScene l = Level();
         GameObject gunner = Scenes.Enemy(l.gm, "Gunner", new Vector3(0, 0, 1.4f));
@@ -153,8 +153,8 @@ public class EnemyTests : SceneTest
         Assert.Equal(70f, l.controller.currentHealth);
         Engine.Run(4.8f);
         Assert.Equal(70f, l.controller.currentHealth);
-        Engine.Run(0.2f);
-        Assert.Equal(60f, l.controller.currentHealth);
+        Engine.Run(0.3f);
+        Assert.Equal(40f, l.controller.currentHealth);
     }
 
     [Fact]
@@ -208,17 +208,23 @@ public class EnemyTests : SceneTest
         }
         a.disableobject = new[] { gate };
         a.disableAfter = new[] { EnemyAI.DisableAfter.ThisEnemyKilledDisableAfter };
+        l.gm.arrow = Scenes.Make("Arrow").AddComponent<LookAt>();
+        l.gm.arrow.targets = new[] { l.enemy, second, l.target };
+        a.updateArrow = b.updateArrow = true;
+        b.updateAfter = EnemyAI.EnableAfter.AllEnemiesKilled;
         Engine.Step();
         a.GetHit(1000, true, true);
         a.GetHit(1000);
         Assert.True(a.isDead && !a.enabled && !a.forearm.GetComponent<HitCheck>().enabled);
         Assert.Equal(1, l.gm.enemiesDefeated);
         Assert.True(one.activeSelf && !all.activeSelf && !gate.activeSelf);
+        Assert.Same(second, l.gm.arrow.currentTarget);
         Assert.False(l.enemy.transform.FindChild("mixamorig:Hips").GetComponent<Rigidbody>().isKinematic);
         Assert.False(l.enemy.transform.FindChild("radarSprite").gameObject.activeSelf);
         one.SetActive(false);
         second.SendMessage("CallGetHitFromAnimator");
         Assert.True(all.activeSelf && !one.activeSelf);
+        Assert.Same(l.target, l.gm.arrow.currentTarget);
         second.SendMessage("EnableRagdoll1");
         Assert.Equal(40f, second.transform.FindChild("mixamorig:Hips").GetComponent<Rigidbody>().velocity.y, 3);
     }
@@ -275,9 +281,18 @@ public class EnemyTests : SceneTest
         npc.partners = new[] { l.enemy };
         npc.instantiateObject = new[] { Scenes.Make("Cash", null, false) };
         npc.instantiateAfter = new[] { NPCScript.EnableAfter.ThisEnemyKilled };
+        l.gm.arrow = Scenes.Make("Arrow").AddComponent<LookAt>();
+        l.gm.arrow.targets = new[] { npc.gameObject, l.target };
+        npc.updateArrow = true;
+        npc.updateAfter = NPCScript.EnableAfter.NumberOfEnemies;
+        npc.numberOfEnemies3 = 1;
         Engine.Step();
+        npc.GetHit(25);
+        Engine.Run(1.1f);
+        Assert.False(l.ui.LevelFailedPanel.activeSelf);
         npc.GetHit(1000);
         Assert.Equal(1, l.gm.enemiesDefeated);
+        Assert.Same(l.target, l.gm.arrow.currentTarget);
         Assert.NotNull(GameObject.Find("Cash(Clone)"));
         Assert.True(l.enemy.GetComponent<EnemyAI>().playerDetected);
         Engine.Run(0.9f);
@@ -285,6 +300,9 @@ public class EnemyTests : SceneTest
         Engine.Run(5f);
         Assert.True(l.ui.LevelFailedPanel.activeSelf);
         Assert.False(npc.isRunToSafe);
+        npc.GetHit(10);
+        Engine.Run(1.1f);
+        Assert.True(l.ui.LevelFailedPanel.activeSelf);
     }
 
     [Fact]

@@ -258,9 +258,12 @@ public class LevelTests : SceneTest
         Assert.True(t.PointUI.activeSelf);
         Assert.False(l.ui.controls.activeSelf);
         Assert.True(t.Looking.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("noway"));
-        l.player.transform.position = new Vector3(10, 0, 10);
+        Assert.Equal(90f, l.player.transform.localEulerAngles.y, 1);
+        l.gm.PlayerMovment(1);
+        l.gm.PlayerLook(true);
+        l.player.transform.localEulerAngles = Vector3.zero;
         Engine.Step();
-        Assert.Equal(180f, l.player.transform.localEulerAngles.y, 1);
+        Assert.Equal(0f, l.player.transform.localEulerAngles.y, 1);
     }
 
     [Fact]
@@ -432,8 +435,8 @@ public class LevelTests : SceneTest
         Assert.Null(pool.GetObject());
         Object.Destroy(a);
         Engine.Step();
-        Assert.Null(pool.GetObject());
         GameObject c = pool.GetObject();
         Assert.True(c.activeSelf && c != b);
+        Assert.Null(pool.GetObject());
     }
 }

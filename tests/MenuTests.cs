@@ -255,7 +255,7 @@ public class MenuTests : SceneTest
             shown.Add(t.text);
         }
         string[] h = m.hints.hints;
-        Assert.Equal(new[] { h[1], h[2], h[2], h[0] }, shown);
+        Assert.Equal(new[] { h[1], h[2], h[0], h[1] }, shown);
     }
 
     [Fact]

@@ -102,14 +102,17 @@ public class PlayerTests : SceneTest
     public void BackTakedownTurnsTheGuardAwayAndStripsIt()
     {
         LevelScene l = Level();
-        l.enemy.transform.position = new Vector3(0, 0, 1.5f);
-        l.enemy.transform.localEulerAngles = Vector3.zero;
+        l.enemy.transform.position = new Vector3(-0.5f, 0, 1.5f);
+        l.enemy.transform.localEulerAngles = new Vector3(0, 10, 0);
+        GameObject other = Scenes.Enemy(l.gm, "Other", new Vector3(0, 0, 3));
         Scenes.Touch(l.reach.gameObject, l.enemy);
+        Scenes.Touch(l.reach.gameObject, other);
+        Scenes.Touch(l.reach.gameObject, other, "OnTriggerExit");
         l.ui.SpecialAttackManager();
         Engine.Step();
         Assert.True(l.playerScript.usingSpecialAttack);
         Assert.False(l.enemy.transform.FindChild("EnemyVision").gameObject.activeSelf);
-        Assert.Equal(0f, l.enemy.transform.localEulerAngles.y, 3);
+        Assert.Equal(341.6f, l.enemy.transform.localEulerAngles.y, 1);
         Assert.InRange(Vector3.Distance(l.player.transform.position, l.enemy.transform.position), 0.39f, 0.61f);
         Assert.Null(l.enemy.GetComponent<CapsuleCollider>());
         Assert.Equal(0f, l.enemy.GetComponent<NavMeshAgent>().speed);
@@ -166,6 +169,10 @@ public class PlayerTests : SceneTest
     {
         LevelScene l = Level();
         Animator a = l.player.GetComponent<Animator>();
+        a.Play("Roll", 0);
+        l.playerScript.TauntStart();
+        Assert.True(l.controller.receiveLeftStickInput);
+        a.Play("Free Movement", 0);
         l.playerScript.TauntStart();
         l.playerScript.TauntStart();
         Assert.True(a.GetBool("Taunt"));

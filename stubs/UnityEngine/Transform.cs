@@ -232,6 +232,12 @@ namespace UnityEngine
         public static float Min(float a, float b) { return a < b ? a : b; }
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
+        public static float DeltaAngle(float current, float target)
+        {
+            float d = Repeat(target - current, 360f);
+            return d > 180f ? d - 360f : d;
+        }
+
         public static float Repeat(float t, float length)
         {
             float r = t - (float)Math.Floor(t / length) * length;
