@@ -123,11 +123,11 @@ public class EnemyAI : MonoBehaviour
 			{
 				animator.SetBool ("FightStance", true);
 
-				// inFightingStance is never cleared in this class, so the punch loop starts once
-				// per enemy.
+				// inFightingStance is cleared when the player gets out of reach, so the punch loop
+				// starts again on the next approach.
 				if (!inFightingStance) 
 				{
-					StartCoroutine (StartPunching ());
+					StartCoroutine ("StartPunching");
 					inFightingStance = true;
 				}
 			} 
@@ -158,7 +158,8 @@ public class EnemyAI : MonoBehaviour
 
 			if (!wms) {
 				animator.SetBool ("FightStance", false);
-				StopCoroutine (StartPunching());
+				StopCoroutine ("StartPunching");
+				inFightingStance = false;
 			} 
 			else 
 			{
@@ -193,7 +194,7 @@ public class EnemyAI : MonoBehaviour
 			animator.SetTrigger ("Punch");
 			yield return new WaitForSeconds (reHitTime);
 			animator.SetTrigger ("HitStick");
-			StartCoroutine (StartPunching ());
+			StartCoroutine ("StartPunching");
 		}
 	}
 
@@ -334,7 +335,7 @@ public class EnemyAI : MonoBehaviour
 					ragdollHelper.ragdolled = true;
 				}
 			} 
-			StopCoroutine (StartPunching ());
+			StopCoroutine ("StartPunching");
 			hitting = false;
 			hm.health = 0;
 

@@ -50,6 +50,11 @@ public class LookAt : MonoBehaviour
         if (currentTargetNumber > 0)
         {
             currentTargetNumber--;
+            if (targets[currentTargetNumber] == null) {
+                this.gameObject.SetActive(false);
+            } else if (useArrow) {
+                this.gameObject.SetActive(true);
+            }
             currentTarget = targets[currentTargetNumber];
         }
 

@@ -172,12 +172,15 @@ public class NPCScript : MonoBehaviour {
 			partnersAlerted = true;
 		}
 
-		StopCoroutine("runToSafe");
-		isRunToSafe = false;
-		StartCoroutine("runToSafe");
+		// A dead NPC neither flees nor panics again.
+		if(!isDead){
+			StopCoroutine("runToSafe");
+			isRunToSafe = false;
+			StartCoroutine("runToSafe");
 
-		animator.SetBool("StartAnim", false);
-		animator.SetBool("PanicStand", true);
+			animator.SetBool("StartAnim", false);
+			animator.SetBool("PanicStand", true);
+		}
 		animator.SetTrigger("GetHit");
 		// Blood, damage and sound apply only while health is above zero. Later hits only replay
 		// the hit animation.

@@ -29,7 +29,7 @@ public class PickUpItem : MonoBehaviour {
 		UICont.FadePanel.GetComponent<EasyTween>().OpenCloseObjectAnimation();
 		// The coroutine is started by name on the UIController's GM, passing 3 as its argument,
 		// after the fade panel tween begins.
-		UICont.GM.StartCoroutine("LevelComplete",3);
+		UICont.GM.StartCoroutine("LevelComplete",3f);
 	}
 
 	public void DeActivate()

@@ -101,8 +101,8 @@ public class PlayerScript : MonoBehaviour
     void FixedUpdate()
     {
         // If the player dies while an enemy is still in the special-attack zone and alive, that
-        // enemy is pushed into its Alert animation every physics step.
-        if (saz.currentTarget && vtdc.currentHealth <= 0 && saz.currentTarget.GetComponent<HealthManager>().health > 0)
+        // enemy is cross-faded into its Alert animation unless it already plays it.
+        if (saz.currentTarget && vtdc.currentHealth <= 0 && saz.currentTarget.GetComponent<HealthManager>().health > 0 && !saz.currentTarget.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Alert"))
         {
             saz.currentTarget.GetComponent<Animator>().CrossFade("Alert", 0.07f);
         }

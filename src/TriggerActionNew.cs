@@ -121,7 +121,7 @@ public class TriggerActionNew : MonoBehaviour
             gameObject.GetComponent<BoxCollider>().enabled = false;
             if (ShouldDelay)
             {
-                StartCoroutine("Active", 3);
+                StartCoroutine("Active", 3f);
             }
             else
             {

@@ -139,6 +139,12 @@ public class EnemyTests : SceneTest
         Scenes.Touch(ai.forearm, l.player);
         Scenes.Touch(ai.forearm, l.player);
         Assert.Equal(90f, l.controller.currentHealth);
+        l.player.transform.position = new Vector3(0, 0, -20);
+        Engine.Run(3f);
+        Assert.False(a.GetBool("FightStance") || a.GetBool("HitStick"));
+        a.SetBool("Punch", false);
+        Engine.Run(8f);
+        Assert.True(a.GetBool("FightStance") && a.GetBool("Punch"));
     }
 
     [Fact]

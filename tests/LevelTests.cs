@@ -383,7 +383,10 @@ public class LevelTests : SceneTest
         b.IncrementTarget();
         Assert.False(b.gameObject.activeSelf);
         Assert.Equal(2, b.currentTargetNumber);
+        a.gameObject.SetActive(true);
         a.DecrementTarget();
+        Engine.Step();
+        Assert.False(a.gameObject.activeSelf);
         a.DecrementTarget();
         a.DecrementTarget();
         Assert.Equal(0, a.currentTargetNumber);

@@ -214,7 +214,8 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a method by name, private ones included, handing on the value with
-        /// ordinary numeric widening. Returns what it returned, or null with no such method.</summary>
+        /// ordinary numeric widening, except that an int reaches a float parameter read bitwise, as
+        /// in Unity. Returns what it returned, or null with no such method.</summary>
         internal static object Call(Component target, string name, object value, bool hasValue)
         {
             Type type = target.GetType();
@@ -247,7 +248,11 @@ namespace UnityEngine
                 {
                     Type p = ps[0].ParameterType;
                     object arg = value;
-                    if (value != null && !p.IsInstanceOfType(value) && p.IsPrimitive && value is IConvertible)
+                    if (value is int && p == typeof(float))
+                    {
+                        arg = BitConverter.Int32BitsToSingle((int)value);
+                    }
+                    else if (value != null && !p.IsInstanceOfType(value) && p.IsPrimitive && value is IConvertible)
                     {
                         arg = Convert.ChangeType(value, p);
                     }
