@@ -126,22 +126,22 @@ public class CarScript : MonoBehaviour {
 
                 if (instantiateAfter[i] == EnableAfter.AllCarsDestroyed) {
                     if (gameManager.carsDestroyed == gameManager.levelCars) {
-                        GameObject ob2 = (GameObject) Instantiate(instantiateObject[i].gameObject);
+                        GameObject spawned = Instantiate(instantiateObject[i].gameObject);
                         // Spawns 0.1 above the car's position, probably so the object does not
                         // start inside the ground.
-                        ob2.transform.position = new Vector3(this.transform.position.x, this.transform.position.y + 0.1f, this.transform.position.z);
-                        ob2.SetActive(true);
+                        spawned.transform.position = new Vector3(this.transform.position.x, this.transform.position.y + 0.1f, this.transform.position.z);
+                        spawned.SetActive(true);
                     }
                 } else if (instantiateAfter[i] == EnableAfter.NumberOfCars) {
                     if (gameManager.carsDestroyed == numberOfCars1[i]) {
-                        GameObject ob2 = (GameObject)Instantiate(instantiateObject[i].gameObject);
-                        ob2.transform.position = new Vector3(this.transform.position.x, this.transform.position.y + 0.1f, this.transform.position.z);
-                        ob2.SetActive(true);
+                        GameObject spawned = Instantiate(instantiateObject[i].gameObject);
+                        spawned.transform.position = new Vector3(this.transform.position.x, this.transform.position.y + 0.1f, this.transform.position.z);
+                        spawned.SetActive(true);
                     }
                 } else if (instantiateAfter[i] == EnableAfter.ThisCarDestroyed) {
-                    GameObject ob2 = (GameObject)Instantiate(instantiateObject[i].gameObject);
-                    ob2.transform.position = new Vector3(this.transform.position.x, this.transform.position.y + 0.1f, this.transform.position.z);
-                    ob2.SetActive(true);
+                    GameObject spawned = Instantiate(instantiateObject[i].gameObject);
+                    spawned.transform.position = new Vector3(this.transform.position.x, this.transform.position.y + 0.1f, this.transform.position.z);
+                    spawned.SetActive(true);
                 }
             }
         }

@@ -65,7 +65,7 @@ public class EnemyAI : MonoBehaviour
     }
     public AlertPartnersAfter alertPartnersAfter = AlertPartnersAfter.None;
     public RagdollHelper ragdollHelper;
-    private SpriteRenderer[] s;
+    private SpriteRenderer[] spriteRenderers;
     public bool incrementEnemiesKilled = true;
 	/// <summary>
 	/// With autoTargetPlayer, playerDetected is set before PlayStartAnim runs, so the start
@@ -510,12 +510,12 @@ public class EnemyAI : MonoBehaviour
 			{
 				GetComponent<NavMeshAgent>().enabled = false;
 			}
-			s = gameObject.GetComponentsInChildren<SpriteRenderer>();
-			foreach (var item in s) 
+			spriteRenderers = gameObject.GetComponentsInChildren<SpriteRenderer>();
+			foreach (var spriteRenderer in spriteRenderers) 
 			{
-				if (item.transform.name == "radarSprite") 
+				if (spriteRenderer.transform.name == "radarSprite") 
 				{
-					item.transform.gameObject.SetActive (false);
+					spriteRenderer.transform.gameObject.SetActive (false);
 				}
 
 			}

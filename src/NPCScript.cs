@@ -19,7 +19,7 @@ public class NPCScript : MonoBehaviour {
 	private HealthManager hm;
 	private AICharacterControl aicc;
 
-	private SpriteRenderer[] s;
+	private SpriteRenderer[] spriteRenderers;
 	public GameObject bloodParticle;
 
 	public bool isDead;
@@ -217,20 +217,20 @@ public class NPCScript : MonoBehaviour {
 			for(int g = 0; g < instantiateObject.Length; g++){
 				if(instantiateAfter[g] == EnableAfter.AllEnemiesKilled){
 					if(gameManager.enemiesDefeated == gameManager.levelEnemies){
-						GameObject o = (GameObject)Instantiate(instantiateObject[g].gameObject);
-						o.transform.position = new Vector3(transform.position.x, transform.position.y + 0.1f, transform.position.z);
-						o.SetActive(true);
+						GameObject spawned = Instantiate(instantiateObject[g].gameObject);
+						spawned.transform.position = new Vector3(transform.position.x, transform.position.y + 0.1f, transform.position.z);
+						spawned.SetActive(true);
 					}
 				} else if(instantiateAfter[g] == EnableAfter.NumberOfEnemies){
 					if(gameManager.enemiesDefeated == numberOfEnemies1[g]){
-						GameObject o = (GameObject)Instantiate(instantiateObject[g].gameObject);
-						o.transform.position = new Vector3(transform.position.x, transform.position.y + 0.1f, transform.position.z);
-						o.SetActive(true);
+						GameObject spawned = Instantiate(instantiateObject[g].gameObject);
+						spawned.transform.position = new Vector3(transform.position.x, transform.position.y + 0.1f, transform.position.z);
+						spawned.SetActive(true);
 					}
 				} else if(instantiateAfter[g] == EnableAfter.ThisEnemyKilled){
-					GameObject o = (GameObject)Instantiate(instantiateObject[g].gameObject);
-					o.transform.position = new Vector3(transform.position.x, transform.position.y + 0.1f, transform.position.z);
-					o.SetActive(true);
+					GameObject spawned = Instantiate(instantiateObject[g].gameObject);
+					spawned.transform.position = new Vector3(transform.position.x, transform.position.y + 0.1f, transform.position.z);
+					spawned.SetActive(true);
 				}
 			}
 			//enable
@@ -316,8 +316,8 @@ public class NPCScript : MonoBehaviour {
 			if(GetComponent<Rigidbody>()){
 				GetComponent<Rigidbody>().isKinematic = true;
 			}
-			s = gameObject.GetComponentsInChildren<SpriteRenderer>();
-			foreach (SpriteRenderer spriteRenderer in s){
+			spriteRenderers = gameObject.GetComponentsInChildren<SpriteRenderer>();
+			foreach (SpriteRenderer spriteRenderer in spriteRenderers){
 				// Matched by exact child name.
 				if(spriteRenderer.transform.name == "radarSprite"){
 					spriteRenderer.transform.gameObject.SetActive(false);
